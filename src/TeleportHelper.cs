@@ -55,6 +55,10 @@ public class TeleportHelper : NetworkBehaviour
         // Ignores calls while a teleport is pending, so only one WaitStop runs at a time.
         if(IsStarted)
             return;
+        // Only the server fills the platform list, so an unknown platform starts no teleport.
+        var mapHelper = Camera.main.GetComponent<MapHelper>();
+        if (platformIndex < 0 || platformIndex >= mapHelper.PlatformHelperList.Count)
+            return;
         IsStarted = true;
 
         foreach (var item in GetComponentsInChildren<Collider>())
@@ -64,7 +68,6 @@ public class TeleportHelper : NetworkBehaviour
         
         TargetBob.Freez = true;
         Debug.Log("Call ------ RunTeleport TargetBob.Freez");
-        var mapHelper = Camera.main.GetComponent<MapHelper>();
         // Lands 3 units above the platform's first cube, offset along z by i; e.g. cube at
         // (0,0,5), i=2 gives (0,3,7).
         var newPosition = mapHelper.PlatformHelperList[platformIndex].AllCube.FirstOrDefault().transform.position;

@@ -103,6 +103,11 @@ public class GameTests
         teleport.RunTeleport(1, 1);
         Assert.Equal(new Vector3(0, 3, 0), player.transform.position);
         Assert.False(player.GetComponent<NetworkBob>().Freez);
+
+        (_, player) = Scene(false, Model(2, 1), Model(2, 4));
+        player.GetComponent<TeleportHelper>().RunTeleport(0, 1);
+        Assert.True(player.GetComponent<Collider>().enabled);
+        Assert.False(player.GetComponent<NetworkBob>().Freez);
     }
 
     [Fact]
