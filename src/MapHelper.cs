@@ -49,14 +49,14 @@ public class MapHelper : NetworkBehaviour
 
     void Awake()
     {
-        GetMapParentModel mapHelper = new GetMapParentModel();
+        GetMapParentModel getMapParentModel = new GetMapParentModel();
         // Platforms are laid out starting from StartPoint as read at Awake, so later inspector or
         // script changes to StartPoint have no effect.
         Offset = StartPoint;
         GModel = new GenerateModel();
 
         GModel.MapParentModelLiust = new List<MapParentModel>();
-        GModel.MapParentModelLiust.AddRange(mapHelper.GetMPM());
+        GModel.MapParentModelLiust.AddRange(getMapParentModel.GetMPM());
     }
 
     void Start ()
@@ -70,8 +70,8 @@ public class MapHelper : NetworkBehaviour
         GenerateMap();
         // Last() throws when no platform was generated, so the preset list must give at least one
         // non-null model.
-        var lastPlatformModel = PlatformHelperList.Last();
-        Vector3 endPos = lastPlatformModel.AllCube.Last().transform.position;
+        var lastPlatform = PlatformHelperList.Last();
+        Vector3 endPos = lastPlatform.AllCube.Last().transform.position;
         // One unit above the final cube, so the marker sits on top of the platform's last column.
         endPos.y += 1;
 

@@ -146,14 +146,14 @@ public class PlatformHelper : NetworkBehaviour
 
     public bool CheckPlatformThree()
     {
-        PlatformHelper _NextPlatform = GetNextPlatformThree();
-        if (_NextPlatform == null)
+        PlatformHelper nextPlatform = GetNextPlatformThree();
+        if (nextPlatform == null)
         {
             return false;
         }
         // True only when the next platform is at least three taller, e.g. 5 against 2; lower or
         // equal next platforms give false.
-        if(_NextPlatform.Height - Height >= 3)
+        if(nextPlatform.Height - Height >= 3)
         {
             return true;
         }
