@@ -104,7 +104,6 @@ public class PlatformHelper : NetworkBehaviour
         Widht = w;
         Height = h;
         Name = n;
-        Name = Name;
 
         for (int x = 0; x < Widht; x++)
         {
@@ -171,8 +170,7 @@ public class PlatformHelper : NetworkBehaviour
         {
             return null;
         }
-        var temp = map.PlatformHelperList[i + 1];
-        return temp;
+        return map.PlatformHelperList[i + 1];
     }
 
     public int GetNextPlatformThreeIndex()
